@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Character : MonoBehaviour
+{
+    public Sprite[] sprites;               
+}

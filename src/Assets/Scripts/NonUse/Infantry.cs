@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Infantry : CombatUnit
+{
+    public override void Attack()
+    {
+        CombatAnimator.SetTrigger(GetAttackId());
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum GameMode
+{
+	idle,
+	playing,
+	levelEnd
+}
