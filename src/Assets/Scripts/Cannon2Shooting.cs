@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Cannon2Shooting : MonoBehaviour
+{
+    public static bool aimingMode;
+}

@@ -1,0 +1,79 @@
+// Stand-in of Unity: 2D physics as plain data; the host delivers contacts, Host.Frame moves the bodies.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public float angularVelocity;
+        public float mass = 1;
+        public float gravityScale = 1;
+        public bool isKinematic;
+        public bool IsSleeping() { return velocity == Vector2.zero && angularVelocity == 0; }
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>(); } }
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one;
+    }
+
+    public class PolygonCollider2D : Collider2D { }
+
+    public class SpringJoint2D : Behaviour
+    {
+        public Rigidbody2D connectedBody;
+    }
+
+    public struct ContactPoint2D
+    {
+        public Vector2 point;
+    }
+
+    public class Collision2D
+    {
+        public GameObject gameObject;
+        public Rigidbody2D rigidbody;
+        public Vector2 relativeVelocity;
+        public ContactPoint2D[] contacts;
+        public Transform transform { get { return gameObject.transform; } }
+        public Collider2D collider { get { return gameObject.GetComponent<Collider2D>(); } }
+    }
+
+    public struct RaycastHit2D
+    {
+        public Transform transform;
+        public Rigidbody2D rigidbody;
+        public Collider2D collider;
+        public Vector2 point;
+    }
+
+    public static class Physics2D
+    {
+        public static Vector2 gravity = new Vector2(0, -9.81f);
+
+        public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask)
+        {
+            List<RaycastHit2D> hits = new List<RaycastHit2D>();
+            foreach (GameObject go in Host.objects.ToArray())
+            {
+                Collider2D col = go.GetComponent<Collider2D>();
+                if (!go.activeInHierarchy || col == null || !col.enabled || (layerMask & (1 << go.layer)) == 0) continue;
+                if (Vector2.Distance(origin, go.transform.position) <= radius)
+                    hits.Add(new RaycastHit2D { transform = go.transform, rigidbody = go.GetComponent<Rigidbody2D>(), collider = col, point = go.transform.position });
+            }
+            return hits.ToArray();
+        }
+    }
+}
