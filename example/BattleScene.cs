@@ -1,0 +1,1 @@
+public static class BattleScene { public static void Build(int level) { } }
