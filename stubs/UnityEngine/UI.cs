@@ -43,9 +43,10 @@ namespace UnityEngine.UI
             for (int i = start; i < end; i++)
             {
                 UIVertex v = verts[i];
+                verts.Add(v);
                 v.position = new Vector3(v.position.x + x, v.position.y + y, v.position.z);
                 v.color = color;
-                verts.Add(v);
+                verts[i] = v;
             }
         }
     }
