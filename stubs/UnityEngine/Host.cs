@@ -101,8 +101,7 @@ namespace UnityEngine
                 if (p.at <= Time.time && invokes.Remove(p) && p.owner && p.owner.gameObject.activeInHierarchy) Call(p.owner, p.method, null);
             foreach (MonoBehaviour mb in Running()) if (Runs(mb) && mb.started) Call(mb, "OnGUI", null);
             guiClick = null;
-            foreach (KeyValuePair<Object, float> d in destroys.ToArray())
-                if (d.Value <= Time.time && destroys.Remove(d)) DestroyNow(d.Key);
+            DestroyDue();
             Input.EndFrame();
             if (pendingScene >= 0) LoadNow();
         }
@@ -150,6 +149,12 @@ namespace UnityEngine
             }
         }
 
+        static void DestroyDue()
+        {
+            foreach (KeyValuePair<Object, float> d in destroys.ToArray())
+                if (d.Value <= Time.time && destroys.Remove(d)) DestroyNow(d.Key);
+        }
+
         static void DestroyNow(Object obj)
         {
             if (!obj) return;
@@ -180,6 +185,7 @@ namespace UnityEngine
             Build(scenes[index]);
             foreach (MonoBehaviour mb in Running())
                 if (mb.gameObject.activeInHierarchy) Call(mb, "OnLevelWasLoaded", index);
+            DestroyDue(); // what Awake destroyed is gone before any Start, as in Unity
         }
 
         /// <summary>Runs a scene builder; its objects get Awake after the whole scene is built, in creation order.</summary>
