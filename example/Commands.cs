@@ -235,7 +235,8 @@ public class Commands
             Rigidbody2D rb = go.GetComponent<Rigidbody2D>();
             SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
             print("  " + go.name + " " + go.transform.position + (rb != null ? " v" + rb.velocity + (rb.isKinematic ? " kinematic" : "") : "")
-                + " layer " + go.layer + (sr != null && sr.sprite != null ? " sprite " + sr.sprite.name : ""));
+                + " layer " + go.layer + (sr != null && sr.sprite != null ? " sprite " + sr.sprite.name : "")
+                + (go.GetComponent<Renderer>() is Renderer r && r.sortingOrder != 0 ? " order " + r.sortingOrder : ""));
         }
         foreach (string t in Host.triggers.Skip(shownTriggers)) print("  trigger " + t);
         foreach (string s in Host.sounds.Skip(shownSounds)) print("  sound " + s);
