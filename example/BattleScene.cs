@@ -56,7 +56,7 @@ public static class BattleScene
         brain.Cannon = true;
         Resetter reset = resetter.AddComponent<Resetter>();
         reset.asteroidPerfab = Make.Prefab(Asteroid("Asteroid", true, 0, 0));
-        reset.asteroidPerfab2 = Make.Prefab(Asteroid("Asteroid2", false, 0, 0));
+        reset.asteroidPerfab2 = Make.Prefab(Asteroid("Asteroid", false, 0, 0));
         reset.astPos = Make.Obj("AstPos", null, -75, -1);
         reset.astPos2 = Make.Obj("AstPos2", null, 75, -1);
         Make.Obj("CataReeseter", null, 0, 0, typeof(CataReeseter));
