@@ -5,8 +5,15 @@ namespace UnityEngine
 {
     public class Rigidbody2D : Component
     {
-        public Vector2 velocity;
+        Vector2 bodyVelocity;
         public float angularVelocity;
+
+        /// <summary>A body on an inactive object is out of the simulation: it reads as still.</summary>
+        public Vector2 velocity
+        {
+            get { return gameObject.activeInHierarchy ? bodyVelocity : Vector2.zero; }
+            set { bodyVelocity = value; }
+        }
         public float mass = 1;
         public float gravityScale = 1;
         public bool isKinematic;
