@@ -88,9 +88,9 @@ public class WeaponTests
         Assert.True(Singleton.instance.leftToShot);
         RunUntil(() => !Singleton.instance.leftToShot, 0.4f);
 
-        Assert.Equal(new Vector3(75, -1), Play.Find("Asteroid2(Clone)").transform.position);
+        Assert.Equal(new Vector3(75, -1), Play.Find("Asteroid(Clone)").transform.position);
         Assert.Same(Singleton.instance.CatapultTransform2, FollowCam.S.poi());
-        Assert.True(Get<CannonShooting>("Cannon").redy && Get<SlingShot2>("Catapult_SU2_2").redy && Get<ProjectileDragging2>("Asteroid2(Clone)").redy);
+        Assert.True(Get<CannonShooting>("Cannon").redy && Get<SlingShot2>("Catapult_SU2_2").redy && Get<ProjectileDragging2>("Asteroid(Clone)").redy);
         Assert.Single(new[] { ProjectileDragging2.MyTurn, SlingShot2.MyTurn, CannonShooting.MyTurn }, t => t);
         play.Do("run 0.1");
         Assert.All(Marks(), m => Assert.False(m.GetComponent<Renderer>().enabled));
