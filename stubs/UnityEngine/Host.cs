@@ -56,6 +56,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject go in objects) go.destroyed = true;
+            foreach (GameObject go in objects) foreach (Component c in go.components) c.destroyed = true;
             objects.Clear();
             coroutines.Clear();
             invokes.Clear();
