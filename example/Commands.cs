@@ -40,9 +40,11 @@ public class Commands
 
     static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
+    /// <summary>The newest active object of the name; NAME#N: the N-th, oldest first.</summary>
     static GameObject Named(string name)
     {
-        GameObject go = GameObject.Find(name);
+        int hash = name.LastIndexOf('#');
+        GameObject go = hash > 0 ? Host.objects.Where(o => o.name == name.Substring(0, hash) && o.activeInHierarchy).ElementAtOrDefault(int.Parse(name.Substring(hash + 1)) - 1) : GameObject.Find(name);
         if (go == null) throw new ArgumentException("no object " + name);
         return go;
     }
@@ -75,7 +77,7 @@ public class Commands
                 Release();
                 break;
             case "tap":
-                Tap(Named(w[1]), w[2]);
+                Tap(Named(string.Join(" ", w.Skip(1).Take(w.Length - 2))), w[w.Length - 1]);
                 Host.Frame();
                 break;
             case "key":
@@ -98,6 +100,12 @@ public class Commands
             case "leave":
                 Named(w[2]).SendMessage("OnTriggerExit2D", Named(w[1]).GetComponent<Collider2D>());
                 Host.Frame();
+                break;
+            case "seed":
+                UnityEngine.Random.InitState(int.Parse(w[1]));
+                break;
+            case "pinch":
+                Pinch(F(w[1]), F(w[2]));
                 break;
             case "ground":
                 Host.ground = F(w[1]);
@@ -160,6 +168,21 @@ public class Commands
         print("  released at " + pointer + (over != null ? " over " + over.name : ""));
         Input.touches.Clear();
         pressed = null;
+    }
+
+    /// <summary>Two fingers on the screen's middle, FROM world units apart, move to TO units apart in one frame.</summary>
+    void Pinch(float from, float to)
+    {
+        Vector2 middle = Camera.main.transform.position;
+        Input.touches.Clear();
+        foreach (int side in new[] { -1, 1 })
+        {
+            Vector2 now = Screen(middle + new Vector2(side * to / 2, 0));
+            Vector2 before = Screen(middle + new Vector2(side * from / 2, 0));
+            Input.touches.Add(new Touch { phase = TouchPhase.Moved, position = now, deltaPosition = now - before, fingerId = side });
+        }
+        Host.Frame();
+        Input.touches.Clear();
     }
 
     /// <summary>The newest active object whose collider covers the world point.</summary>
@@ -236,6 +259,17 @@ public class Commands
             SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
             print("  " + go.name + " " + go.transform.position + (rb != null ? " v" + rb.velocity + (rb.isKinematic ? " kinematic" : "") : "")
                 + " layer " + go.layer + (sr != null && sr.sprite != null ? " sprite " + sr.sprite.name : ""));
+        }
+        if (Camera.main) print("  camera size " + Camera.main.orthographicSize + ", unit sight " + Units.sight);
+        foreach (GameObject go in Host.objects.ToArray())
+        {
+            if (!go.activeInHierarchy) continue;
+            string state = "";
+            if (go.transform is RectTransform r && r.anchorMax != Vector2.zero) state += " offsets " + r.offsetMin + " " + r.offsetMax;
+            if (go.GetComponent<AudioSource>() is AudioSource a && a.clip != null) state += " " + a.clip.name + (a.isPlaying ? " playing" : " stopped") + ", volume " + a.volume;
+            if (go.GetComponent<LineRenderer>() is LineRenderer l) state += l.enabled ? " lines on" : " lines off";
+            if (go.GetComponent<Animator>() is Animator an && an.values.ContainsKey("boom")) state += " boom " + an.values["boom"];
+            if (state != "") print("  state " + go.name + ":" + state);
         }
         foreach (string t in Host.triggers.Skip(shownTriggers)) print("  trigger " + t);
         foreach (string s in Host.sounds.Skip(shownSounds)) print("  sound " + s);
