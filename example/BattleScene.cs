@@ -327,7 +327,7 @@ public static class BattleScene
         combat.CombatDistribution = new[] { 0, 1 };
         combat.asd = new[] { 0.5f, 0f };
         combat.spawnEvery = 4;
-        combat.fightCheckerUpdateTime = 0.5f;
+        combat.fightCheckerUpdateTime = 0.02f;  // often enough that no pair walks through the other
         combat.cornerUpdateTime = 1;
         combat.PoolManager = pool;
     }
@@ -337,7 +337,7 @@ public static class BattleScene
         GameObject man = Art(name, null, 0, 0, typeof(Animator));
         Infantry unit = man.AddComponent<Infantry>();
         unit.CombatAnimator = man.GetComponent<Animator>();
-        unit.NormalMovingSpeed = 4;
+        unit.NormalMovingSpeed = 20;
         unit.MaxHealthPoints = 10;
         unit.AttackDamage = 3;
         unit.AttackCooldown = 1.2f;
@@ -352,6 +352,7 @@ public static class BattleScene
     {
         GameObject canvas = Make.Obj("Canvas", null, 640, 360, typeof(RectTransform));
         GameObject pauseMenu = Img("PauseMenu", canvas, 160, 360);
+        ((RectTransform)pauseMenu.transform).anchorMax = new Vector2(0.25f, 1);  // the left quarter of the screen
         Img("Mute", pauseMenu, 160, 460);
         Img("Mute (1)", pauseMenu, 160, 360);
         Img("Pause", canvas, 1240, 680);
