@@ -55,8 +55,11 @@ namespace UnityEngine
         /// <summary>Clears the whole world: objects, time, input and prefs (for tests).</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects) go.destroyed = true;
-            foreach (GameObject go in objects) foreach (Component c in go.components) c.destroyed = true;
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             objects.Clear();
             coroutines.Clear();
             invokes.Clear();
