@@ -43,8 +43,18 @@ public class Commands
     static GameObject Named(string name)
     {
         GameObject go = GameObject.Find(name);
+        if (go == null && name.Contains('/')) go = Path(name.Split('/'));
         if (go == null) throw new ArgumentException("no object " + name);
         return go;
+    }
+
+    /// <summary>PARENT/CHILD/...: a child by name under the newest active PARENT.</summary>
+    static GameObject Path(string[] names)
+    {
+        GameObject root = GameObject.Find(names[0]);
+        Transform t = root != null ? root.transform : null;
+        for (int i = 1; i < names.Length && t != null; i++) t = t.Find(names[i]);
+        return t != null ? t.gameObject : null;
     }
 
     void Do(string[] w)
