@@ -125,7 +125,7 @@ public class Gui : MonoBehaviour
         DrawTextWithShadow(new Rect(x - offsetX, y + offsetY, middleWidth, middleHeight), TargetDamage.score.ToString(), style);
         if (secondPlayer)
         {
-            style.fontSize = fontInc_1.GetFontSize(TargetDamage.TimeFromLastChange(), deltaTime);
+            style.fontSize = fontInc_1.GetFontSize(TargetDamage.TimeFromLastChange2(), deltaTime);
             DrawTextWithShadow(new Rect(x2 - offsetX, y2 + offsetY, middleWidth, middleHeight), TargetDamage.score2.ToString(), style);
         }
 
