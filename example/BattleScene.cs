@@ -84,6 +84,7 @@ public static class BattleScene
         birning.GroundFire = Art("GroundFire", fireShell, 0, 0, typeof(Animator));
         birning.GroundFire.SetActive(false);
         cannonShell = Projectile("CannonShell", 0.6f, 40);
+        cannonShell.AddComponent<Puffer>().PuffHit = Make.Prefab(Art("PuffHit", null, 0, 0, typeof(SelfDestract)));  // a puff where it hits fast
         blowShell = Projectile("BlowShell", 0.7f, 40, typeof(AudioSource));
         Art("Explosion", blowShell, 0, 0, typeof(Animator));  // child 0: Blow's animation
         blowShell.AddComponent<Blow>().clip = Make.Clip("explosion");
