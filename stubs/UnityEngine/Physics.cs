@@ -16,7 +16,7 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>(); } }
+        public Rigidbody2D attachedRigidbody { get { Transform t = transform; while (t != null && t.GetComponent<Rigidbody2D>() == null) t = t.parent; return t != null ? t.GetComponent<Rigidbody2D>() : null; } }  // its own or a parent's, as in Unity
     }
 
     public class CircleCollider2D : Collider2D
@@ -71,7 +71,7 @@ namespace UnityEngine
                 Collider2D col = go.GetComponent<Collider2D>();
                 if (!go.activeInHierarchy || col == null || !col.enabled || (layerMask & (1 << go.layer)) == 0) continue;
                 if (Vector2.Distance(origin, go.transform.position) <= radius)
-                    hits.Add(new RaycastHit2D { transform = go.transform, rigidbody = go.GetComponent<Rigidbody2D>(), collider = col, point = go.transform.position });
+                    hits.Add(new RaycastHit2D { transform = col.attachedRigidbody != null ? col.attachedRigidbody.transform : go.transform, rigidbody = col.attachedRigidbody, collider = col, point = go.transform.position });
             }
             return hits.ToArray();
         }
