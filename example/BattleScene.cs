@@ -141,6 +141,7 @@ public static class BattleScene
         target.layer = 9;
         Body(target, 1, false);
         GameObject[] parts = Parts(target, 6);
+        parts[0].layer = parts[5].layer = 9;  // its colliders, on the castle's layer
         Box(parts[0], 1, 2);
         Circle(parts[5], 0.8f);
         TargetDamage walker = target.AddComponent<TargetDamage>();
