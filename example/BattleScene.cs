@@ -84,6 +84,7 @@ public static class BattleScene
         birning.GroundFire = Art("GroundFire", fireShell, 0, 0, typeof(Animator));
         birning.GroundFire.SetActive(false);
         cannonShell = Projectile("CannonShell", 0.6f, 40);
+        cannonShell.AddComponent<Puffer>().PuffHit = Make.Prefab(Art("PuffHit", null, 0, 0, typeof(SelfDestract)));  // a puff where it hits fast
         blowShell = Projectile("BlowShell", 0.7f, 40, typeof(AudioSource));
         Art("Explosion", blowShell, 0, 0, typeof(Animator));  // child 0: Blow's animation
         blowShell.AddComponent<Blow>().clip = Make.Clip("explosion");
@@ -140,6 +141,7 @@ public static class BattleScene
         target.layer = 9;
         Body(target, 1, false);
         GameObject[] parts = Parts(target, 6);
+        parts[0].layer = parts[5].layer = 9;  // its colliders, on the castle's layer
         Box(parts[0], 1, 2);
         Circle(parts[5], 0.8f);
         TargetDamage walker = target.AddComponent<TargetDamage>();

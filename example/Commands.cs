@@ -40,13 +40,23 @@ public class Commands
 
     static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-    /// <summary>The newest active object of the name; NAME#N: the N-th, oldest first.</summary>
+    /// <summary>The newest active object of the name; NAME#N: the N-th, oldest first; PARENT/CHILD: by path.</summary>
     static GameObject Named(string name)
     {
         int hash = name.LastIndexOf('#');
         GameObject go = hash > 0 ? Host.objects.Where(o => o.name == name.Substring(0, hash) && o.activeInHierarchy).ElementAtOrDefault(int.Parse(name.Substring(hash + 1)) - 1) : GameObject.Find(name);
+        if (go == null && name.Contains('/')) go = Path(name.Split('/'));
         if (go == null) throw new ArgumentException("no object " + name);
         return go;
+    }
+
+    /// <summary>PARENT/CHILD/...: a child by name under the newest active PARENT.</summary>
+    static GameObject Path(string[] names)
+    {
+        GameObject root = GameObject.Find(names[0]);
+        Transform t = root != null ? root.transform : null;
+        for (int i = 1; i < names.Length && t != null; i++) t = t.Find(names[i]);
+        return t != null ? t.gameObject : null;
     }
 
     void Do(string[] w)
