@@ -6,11 +6,9 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime;
-        public static float unscaledDeltaTime;
         public static float time;
         public static float timeScale = 1;
         public static float realtimeSinceStartup;
-        public static float fixedDeltaTime = Host.Step60;
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -23,7 +21,7 @@ namespace UnityEngine
         public int fingerId;
     }
 
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum KeyCode { None, Escape }
 
     public static class Input
     {
@@ -64,11 +62,6 @@ namespace UnityEngine
         public static int sleepTimeout;
     }
 
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-    }
-
     public static class Application
     {
         public static void Quit() { Host.quitRequested = true; }
@@ -86,15 +79,12 @@ namespace UnityEngine
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return ints.TryGetValue(key, out int v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { ints[key] = value; }
-        public static bool HasKey(string key) { return ints.ContainsKey(key); }
         public static void DeleteAll() { ints.Clear(); }
-        public static void Save() { }
     }
 
     public class Camera : Behaviour
     {
         public float orthographicSize = 5;
-        public bool orthographic = true;
 
         public static Camera main
         {
@@ -110,7 +100,6 @@ namespace UnityEngine
         }
 
         public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
         float UnitsPerPixel { get { return 2 * orthographicSize / Screen.height; } }
 
         public Vector3 ScreenToWorldPoint(Vector3 p)

@@ -81,7 +81,6 @@ namespace UnityEngine
         public static void Frame()
         {
             frame++;
-            Time.unscaledDeltaTime = Step60;
             Time.deltaTime = Step60 * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.realtimeSinceStartup += Step60;

@@ -33,13 +33,6 @@ namespace UnityEngine
             return c;
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine((IEnumerator)Host.Call(this, methodName, null));
-        }
-
-        public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in Host.coroutines)
@@ -50,9 +43,5 @@ namespace UnityEngine
         {
             Host.invokes.Add(new Host.Pending { owner = this, method = methodName, at = Time.time + time });
         }
-
-        public void CancelInvoke() { Host.invokes.RemoveAll(p => p.owner == (object)this); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -23,7 +23,17 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Rigidbody2D attachedRigidbody { get { Transform t = transform; while (t != null && t.GetComponent<Rigidbody2D>() == null) t = t.parent; return t != null ? t.GetComponent<Rigidbody2D>() : null; } }  // its own or a parent's, as in Unity
+
+        /// <summary>Its own body or a parent's, as in Unity.</summary>
+        public Rigidbody2D attachedRigidbody
+        {
+            get
+            {
+                Transform t = transform;
+                while (t != null && t.GetComponent<Rigidbody2D>() == null) t = t.parent;
+                return t != null ? t.GetComponent<Rigidbody2D>() : null;
+            }
+        }
     }
 
     public class CircleCollider2D : Collider2D
@@ -35,8 +45,6 @@ namespace UnityEngine
     {
         public Vector2 size = Vector2.one;
     }
-
-    public class PolygonCollider2D : Collider2D { }
 
     public class SpringJoint2D : Behaviour
     {
@@ -54,16 +62,12 @@ namespace UnityEngine
         public Rigidbody2D rigidbody;
         public Vector2 relativeVelocity;
         public ContactPoint2D[] contacts;
-        public Transform transform { get { return gameObject.transform; } }
-        public Collider2D collider { get { return gameObject.GetComponent<Collider2D>(); } }
     }
 
     public struct RaycastHit2D
     {
         public Transform transform;
         public Rigidbody2D rigidbody;
-        public Collider2D collider;
-        public Vector2 point;
     }
 
     public static class Physics2D
@@ -78,7 +82,10 @@ namespace UnityEngine
                 Collider2D col = go.GetComponent<Collider2D>();
                 if (!go.activeInHierarchy || col == null || !col.enabled || (layerMask & (1 << go.layer)) == 0) continue;
                 if (Vector2.Distance(origin, go.transform.position) <= radius)
-                    hits.Add(new RaycastHit2D { transform = col.attachedRigidbody != null ? col.attachedRigidbody.transform : go.transform, rigidbody = col.attachedRigidbody, collider = col, point = go.transform.position });
+                {
+                    Rigidbody2D body = col.attachedRigidbody;
+                    hits.Add(new RaycastHit2D { transform = body != null ? body.transform : go.transform, rigidbody = body });
+                }
             }
             return hits.ToArray();
         }

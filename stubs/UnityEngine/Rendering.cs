@@ -39,7 +39,6 @@ namespace UnityEngine
 
     public class EllipsoidParticleEmitter : Component
     {
-        public bool emit;
         public Vector3 worldVelocity;
     }
 
@@ -93,6 +92,5 @@ namespace UnityEngine
         public bool GetBool(string name) { return values.TryGetValue(name, out object v) && (bool)v; }
         public void SetInteger(string name, int value) { values[name] = value; }
         public void SetInteger(int id, int value) { SetInteger(hashes[id], value); }
-        public void SetFloat(string name, float value) { values[name] = value; }
     }
 }
