@@ -23,8 +23,8 @@ namespace UnityEngine
         internal static bool building;
         internal static int frame;
         internal static int pendingScene = -1;
-        public static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
-        public static readonly Dictionary<string, int> sceneNames = new Dictionary<string, int>();
+        static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
+        internal static readonly Dictionary<string, int> sceneNames = new Dictionary<string, int>();
         public static int activeScene;
 
         public static float ground = float.NegativeInfinity;
@@ -192,7 +192,7 @@ namespace UnityEngine
         }
 
         /// <summary>Runs a scene builder; its objects get Awake after the whole scene is built, in creation order.</summary>
-        public static void Build(Action build)
+        static void Build(Action build)
         {
             int first = objects.Count;
             building = true;
