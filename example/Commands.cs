@@ -117,6 +117,16 @@ public class Commands
             case "pinch":
                 Pinch(F(w[1]), F(w[2]));
                 break;
+            case "push":
+                Rigidbody2D body = Named(w[1]).GetComponent<Rigidbody2D>();
+                body.isKinematic = false;
+                body.velocity = new Vector2(F(w[2]), F(w[3]));
+                break;
+            case "vertices":
+                List<UIVertex> verts = new List<UIVertex> { new UIVertex { position = new Vector2(F(w[2]), F(w[3])) } };
+                Named(w[1]).GetComponent<BestFitOutline>().ModifyVertices(verts);
+                print("  vertices " + string.Join(" ", verts.Select(v => v.position)));
+                break;
             case "ground":
                 Host.ground = F(w[1]);
                 break;
@@ -149,11 +159,7 @@ public class Commands
         SetTouch(TouchPhase.Began, world);
         Input.buttonDown[0] = Input.button[0] = true;
         pressed = target;
-        if (target != null)
-        {
-            target.SendMessage("OnMouseDown");
-            target.SendMessage("OnPointerDown");
-        }
+        if (target != null) target.SendMessage("OnMouseDown");
         Host.Frame();
         print("  pressed " + (target == null ? "ground" : target.name) + " at " + world);
         SetTouch(TouchPhase.Stationary, world);
@@ -264,12 +270,16 @@ public class Commands
         }
         foreach (GameObject go in Host.objects.ToArray())
         {
-            if (!go.activeInHierarchy || go.GetComponent<RectTransform>() != null) continue;
+            if (!go.activeInHierarchy) continue;
             Rigidbody2D rb = go.GetComponent<Rigidbody2D>();
             SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
-            print("  " + go.name + " " + go.transform.position + (rb != null ? " v" + rb.velocity + (rb.isKinematic ? " kinematic" : "") : "")
+            Renderer r = go.GetComponent<Renderer>();
+            float z = (float)Math.Round(go.transform.eulerAngles.z, 1) % 360;
+            print("  " + go.name + " " + go.transform.position + (z != 0 ? " turned " + z : "") + (rb != null ? " v" + rb.velocity + (rb.isKinematic ? " kinematic" : "") : "")
                 + " layer " + go.layer + (sr != null && sr.sprite != null ? " sprite " + sr.sprite.name : "")
-                + (go.GetComponent<Renderer>() is Renderer r && r.sortingOrder != 0 ? " order " + r.sortingOrder : ""));
+                + (sr != null && sr.color != Color.white ? " color " + sr.color : "")
+                + (r != null && r.sortingOrder != 0 ? " order " + r.sortingOrder : "")
+                + (r != null && r.material.color != Color.white ? " material " + r.material.color : ""));
         }
         if (Camera.main) print("  camera size " + Camera.main.orthographicSize + ", unit sight " + Units.sight);
         foreach (GameObject go in Host.objects.ToArray())
@@ -279,7 +289,7 @@ public class Commands
             if (go.transform is RectTransform r && r.anchorMax != Vector2.zero) state += " offsets " + r.offsetMin + " " + r.offsetMax;
             if (go.GetComponent<AudioSource>() is AudioSource a && a.clip != null) state += " " + a.clip.name + (a.isPlaying ? " playing" : " stopped") + ", volume " + a.volume;
             if (go.GetComponent<LineRenderer>() is LineRenderer l) state += l.enabled ? " lines on" : " lines off";
-            if (go.GetComponent<Animator>() is Animator an && an.values.ContainsKey("boom")) state += " boom " + an.values["boom"];
+            if (go.GetComponent<Animator>() is Animator an) foreach (var v in an.values) state += " " + v.Key + " " + v.Value;
             if (state != "") print("  state " + go.name + ":" + state);
         }
         foreach (string t in Host.triggers.Skip(shownTriggers)) print("  trigger " + t);

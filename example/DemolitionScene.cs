@@ -19,7 +19,7 @@ public static class DemolitionScene
 
         Obj("Singleton", null, 0, 0, typeof(Singleton));
         GameObject canvas = Obj("Canvas", null, 0, 0, typeof(RectTransform));
-        Text level = Obj("GT_Level", canvas, 1180, 690, typeof(RectTransform), typeof(Text)).GetComponent<Text>();
+        Text level = Obj("GT_Level", canvas, 1180, 690, typeof(RectTransform), typeof(Text), typeof(BestFitOutline)).GetComponent<Text>();
         Text score = Obj("GT_Score", canvas, 1180, 660, typeof(RectTransform), typeof(Text)).GetComponent<Text>();
 
         GameObject player = Shown("Player", null, -40, -4, "slingshot");

@@ -68,6 +68,13 @@ public class MapTests
         play.Do("gui Show Slingshot", "run 2");
         Assert.InRange(Camera.main.transform.position.x, -42, -38);
 
+        Transform follower = Play.Find("ProjectileFollower").transform;
+        play.Do("push Projectile 30 20", "run 1");
+        Assert.Equal(Play.Find("Projectile").transform.position.x, follower.position.x);
+        play.Do("run 3");
+        Assert.True(Play.Find("Projectile").transform.position.x > 40);
+        Assert.Equal(40, follower.position.x);
+
         GameObject goal = Play.Find("Goal");
         play.Do("hit Projectile Goal");
         Assert.Equal(1, goal.GetComponent<Renderer>().material.color.a);
