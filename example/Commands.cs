@@ -124,7 +124,7 @@ public class Commands
                 break;
             case "vertices":
                 List<UIVertex> verts = new List<UIVertex> { new UIVertex { position = new Vector2(F(w[2]), F(w[3])) } };
-                Named(w[1]).GetComponent<BestFitOutline>().ModifyVertices(verts);
+                Named(w[1]).GetComponent<Shadow>().ModifyVertices(verts);  // through the base, as the UI does
                 print("  vertices " + string.Join(" ", verts.Select(v => v.position)));
                 break;
             case "ground":

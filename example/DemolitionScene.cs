@@ -64,7 +64,7 @@ public static class DemolitionScene
 
     static GameObject Block(string name, GameObject castle, float x, float y, float width, float height)
     {
-        GameObject block = Shown(name, castle, x, y, name.ToLower(), typeof(BoxCollider2D));
+        GameObject block = Shown(name, castle, x, y, name.ToLower(), typeof(BoxCollider2D), typeof(Rigidbody2D));
         block.GetComponent<BoxCollider2D>().size = new Vector2(width, height);
         return block;
     }

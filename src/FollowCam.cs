@@ -241,7 +241,7 @@ public class FollowCam : MonoBehaviour {
 					mouseWPos = Vector2.zero;
 					LodeLevelNum.NotLoad = false;
 					if (savedPosX.Count > 0) {
-						float speed = (transform.position.x - savedPosX.Dequeue ()) / (Time.deltaTime * savedPosCount);
+						float speed = (transform.position.x - savedPosX.Peek ()) / (Time.deltaTime * savedPosX.Count);
 
 						if (!Manu && !Units.sight) {
 							StartCoroutine (CameraMove (speed));

@@ -32,6 +32,11 @@ public class MissionDemolission : MonoBehaviour
     }
     void StartLevel()
     {
+        // Destroy the old castle if one exists
+        if (castle != null)
+        {
+            Destroy(castle);
+        }
         // Instantiate the castle
         castle = Instantiate(castles[level]) as GameObject;
         castle.transform.position = castlePos;

@@ -103,9 +103,9 @@ public class SlingShot : MonoBehaviour {
 		mouseDelta.Normalize ();
 		mouseDelta *= max;
 
-		float gunnerRotationZ = -rot + 180;
-
 		rot = Mathf.Atan2 (mouseDelta.y, mouseDelta.x) * Mathf.Rad2Deg;
+
+		float gunnerRotationZ = -rot + 180;
 		if (gunnerRotationZ >= 90) {
 			if (!rightSide.HasValue) {
 				if (gunnerRotationZ >= 225) {
@@ -126,7 +126,7 @@ public class SlingShot : MonoBehaviour {
 		} 
 
 
-		baket.transform.rotation = Quaternion.Euler(new Vector3(transform.rotation.x,-180,gunnerRotationZ));
+		baket.transform.rotation = Quaternion.Euler(new Vector3(transform.eulerAngles.x,-180,gunnerRotationZ));
 
 
 		Vector3 projectilePos = (Vector2)transform.position + mouseDelta;

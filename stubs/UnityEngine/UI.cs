@@ -38,6 +38,12 @@ namespace UnityEngine.UI
 
         public bool IsActive() { return enabled && gameObject.activeInHierarchy; }
 
+        /// <summary>The UI's vertex pass calls this on each effect: one shadow copy at effectDistance.</summary>
+        public virtual void ModifyVertices(List<UIVertex> verts)
+        {
+            if (IsActive()) ApplyShadow(verts, effectColor, 0, verts.Count, effectDistance.x, effectDistance.y);
+        }
+
         protected void ApplyShadow(List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
         {
             for (int i = start; i < end; i++)

@@ -144,13 +144,14 @@ public class DamageTests
         Assert.Equal(0, TargetDamage.score + TargetDamage.score2);
         Assert.Empty(Floating());
         foreach (string block in new[] { "Box", "Chest", "Borrow", "Wood" }) Shoot(play, block);
-        Assert.Equal(100 + 1000 + 200 + 3 * 20, TargetDamage.score);
-        Assert.Equal(new[] { "100", "1000", "500", "60" }, Floating());  // the Borrow shows 500, adds 200
+        Assert.Equal(100 + 1000 + 500 + 3 * 20, TargetDamage.score);
+        Assert.Equal(new[] { "100", "1000", "500", "60" }, Floating());  // the Borrow shows 500 and adds 500
 
         play = new Play("load 21", "run 0.5");
         Shoot(play, "Castle1/Chest");
+        Shoot(play, "Castle1/Borrow");
         play.Do("run 0.3");
-        Assert.Equal(1000, TargetDamage.score2);
+        Assert.Equal(1000 + 500, TargetDamage.score2);
         Assert.True(Hud(1) > Screen.width / 30);
         play.Do("run 3");
         Shoot(play, "Castle2/Wood");  // the roof: hp 4

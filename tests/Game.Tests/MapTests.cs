@@ -81,6 +81,9 @@ public class MapTests
         play.Do("run 2.5");
         Assert.Equal("Level  2", Play.Find("GT_Level").GetComponent<Text>().text);
         Assert.NotNull(Play.Find("Castle_1(Clone)"));
+        Assert.Null(Play.Find("Castle_0(Clone)"));  // the old castle is gone
+        play.Do("push Wall 10 0", "run 0.5");  // its blocks are bodies: a blow moves them
+        Assert.Equal(51, Play.Find("Wall").transform.position.x, 1);
 
         play.Do("gui Load Level", "run 0.1");
         Assert.Equal(0, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
@@ -92,7 +95,7 @@ public class MapTests
         Host.Reset();
         GameObject go = new GameObject("Title", typeof(Text), typeof(BestFitOutline));
         Text text = go.GetComponent<Text>();
-        BestFitOutline outline = go.GetComponent<BestFitOutline>();
+        Shadow outline = go.GetComponent<BestFitOutline>();  // the UI's vertex pass calls it through the base
         outline.effectDistance = new Vector2(2, 1);
         List<UIVertex> verts = new List<UIVertex> { new UIVertex { position = new Vector3(10, 10) } };
 

@@ -47,10 +47,13 @@ public class TurnTests
     [Fact]
     public void ComputerFiresEachWeaponAtTheLeftCastleAndHandsTheTurnBack()
     {
-        string[] shots = { "Asteroid(Clone)", "FireShell(Clone)", "CannonShell(Clone)" };
-        for (int weapon = 0; weapon < 3; weapon++)
+        // Each weapon; seed 0 rolls the other way: no split spell, and the gunner's plain ammo.
+        string[] shots = { "Asteroid(Clone)", "FireShell(Clone)", "CannonShell(Clone)", "Asteroid(Clone)", "Shell(Clone)" };
+        int[] seeds = { 6, 6, 2, 0, 0 };
+        for (int i = 0; i < shots.Length; i++)
         {
-            UnityEngine.Random.InitState(weapon);
+            int weapon = i % 3;
+            UnityEngine.Random.InitState(seeds[i]);
             Play play = LeftShoots(new Play("load 1", "run 0.5", "tap Instruct Destroy", "run 1"));
             ProjectileDragging2.MyTurn = weapon == 0;  // the weapon Fate gives the turn to
             SlingShot2.MyTurn = weapon == 1;
@@ -61,15 +64,20 @@ public class TurnTests
             Assert.Null(Play.Find("Shell(Clone)"));
 
             GameObject shot = null;
-            Until(play, () => (shot = Flying(shots[weapon])) != null);
+            Until(play, () => (shot = Flying(shots[i])) != null);
             Assert.True(shot.GetComponent<Rigidbody2D>().velocity.x < 0);
-            if (weapon == 0)
+            if (i == 0)
             {
                 Until(play, () => Count("MagikAsteroid(Clone)") == 2);
                 Assert.Equal(2, Play.Find("CatapultFrontSprite2").GetComponent<Mana2>().mana);
             }
 
             Until(play, LeftTurn);
+            if (i == 3)
+            {
+                Assert.Equal(0, Count("MagikAsteroid(Clone)"));
+                Assert.Equal(3, Play.Find("CatapultFrontSprite2").GetComponent<Mana2>().mana);
+            }
             Assert.True(shot.transform.position.x < 0);
             GameObject next = Play.Find("Asteroid(Clone)");
             Assert.Equal(new Vector3(-75, -1, 0), next.transform.position);

@@ -43,7 +43,7 @@ public class MainMenuSettings : MonoBehaviour
 
         for (int i = 0; i < times; i++)
         {
-            yield return step;
+            yield return new WaitForSeconds(step);
             sound.transform.position = new Vector3(sound.transform.position.x, sound.transform.position.y + yStep * 3);
             backGround.transform.position = new Vector2(backGround.transform.position.x, backGround.transform.position.y + yStep * 2);
         }
@@ -59,7 +59,7 @@ public class MainMenuSettings : MonoBehaviour
 
         for (int i = 0; i < times; i++)
         {
-            yield return step;
+            yield return new WaitForSeconds(step);
             sound.transform.position = new Vector3(sound.transform.position.x, sound.transform.position.y - yStep * 3);
             backGround.transform.position = new Vector2(backGround.transform.position.x, backGround.transform.position.y - yStep * 2);
 

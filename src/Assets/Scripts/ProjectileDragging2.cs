@@ -172,7 +172,7 @@ public class ProjectileDragging2 : MonoBehaviour {
 
 			int spellOrNo = UnityEngine.Random.Range(1, 3);
 
-			if(spellOrNo <=2 && mana > 0){
+			if(spellOrNo <=1 && mana > 0){
 				anim.SetBool ("SuperPower2", true);
 				sound.PlaySound(SoundType.SuperSpell);
 				superPower = true;

@@ -27,7 +27,7 @@ public class ShearButtons : MonoBehaviour {
 				
 		for(int i = 0; i < times; i++)
 		{
-			yield return step;		
+			yield return new WaitForSeconds(step);		
 			transform.rotation = Quaternion.Euler(0,0,transform.position.z + 90);
 			Vk.transform.position = new Vector3(Vk.transform.position.x, Vk.transform.position.y - yStep);
 			facebook.transform.position = new Vector2(facebook.transform.position.x, facebook.transform.position.y - yStep/2);
@@ -42,7 +42,7 @@ public class ShearButtons : MonoBehaviour {
 		float yStep = dist/times;
 		for(int i = 0; i < times; i++)
 		{
-			yield return step;		
+			yield return new WaitForSeconds(step);		
 			transform.rotation = Quaternion.Euler(0,0,0);
 			Vk.transform.position = new Vector3(Vk.transform.position.x, Vk.transform.position.y + yStep);	
 			facebook.transform.position = new Vector2(facebook.transform.position.x, facebook.transform.position.y + yStep/2);		

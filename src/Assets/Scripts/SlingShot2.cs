@@ -192,7 +192,7 @@
                     else
                         currentAngle = 0;
 
-                baket.transform.rotation = Quaternion.Euler(new Vector3(transform.rotation.x, 0, currentAngle));
+                baket.transform.rotation = Quaternion.Euler(new Vector3(transform.eulerAngles.x, 0, currentAngle));
 
                 Vector2 loackupos = (Vector2)transform.position + mouseDelta;
                 if (loackupos.y <= -12.7f)
@@ -247,7 +247,7 @@
             {
                 if (ammoManager.IsThereAnyBullets(SlingShotAmmo.Bullet.Birn))
                 {
-                    int flamethrowerFate = UnityEngine.Random.Range(1, 2);
+                    int flamethrowerFate = UnityEngine.Random.Range(1, 3);
                     if (flamethrowerFate == 1)
                     {
                         flamethrower = true;

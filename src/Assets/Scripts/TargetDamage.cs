@@ -114,7 +114,7 @@ public class TargetDamage : MonoBehaviour
 
             for (int i = 0; i < doll.transform.childCount; ++i)
             {
-                doll.transform.GetChild(i).GetComponent<Rigidbody2D>().velocity = velocity;
+                clone.transform.GetChild(i).GetComponent<Rigidbody2D>().velocity = velocity;
             }
             Destroy(gameObject);
         }
@@ -309,7 +309,7 @@ public class TargetDamage : MonoBehaviour
 
                 for (int i = 0; i < doll.transform.childCount; ++i)
                 {
-                    td.myRigidbody.velocity = velocity;
+                    clone.transform.GetChild(i).GetComponent<Rigidbody2D>().velocity = velocity;
                 }
                 Destroy(gameObject);
             }
@@ -548,7 +548,7 @@ public class TargetDamage : MonoBehaviour
                                 Vector3 pos = new Vector3(transform.position.x, transform.position.y + 7.5f);
                                 Singleton.instance.ShowScore(pos, 500);
 
-                                score2 += 200;
+                                score2 += 500;
                             }
 
                             if (Box)
@@ -593,7 +593,7 @@ public class TargetDamage : MonoBehaviour
                             Vector3 pos = new Vector3(transform.position.x, transform.position.y + 10);
                             Singleton.instance.ShowScore(pos, 500);
 
-                            score += 200;
+                            score += 500;
                         }
                     }
                 }
@@ -616,7 +616,7 @@ public class TargetDamage : MonoBehaviour
                                             secDoll,
                                             transform.position,
                                             transform.rotation);
-                    clone.transform.GetChild(5).GetComponent<TargetDamage>().hitPoints += currentHitPoints;
+                    clone.transform.GetChild(5).GetComponent<TargetDamage>().DecreseHP(-currentHitPoints);
 
 
                     try
@@ -672,7 +672,7 @@ public class TargetDamage : MonoBehaviour
                                             secDoll,
                                             transform.position,
                                             transform.rotation);
-                    clone.transform.GetChild(5).GetComponent<TargetDamage>().hitPoints += currentHitPoints;
+                    clone.transform.GetChild(5).GetComponent<TargetDamage>().DecreseHP(-currentHitPoints);
 
 
                     try

@@ -193,8 +193,8 @@ public class TestFollowCam : MonoBehaviour {
 			LodeLevelNum.NotLoad = false;
 			if(savedPosX.Count > 0)
 			{
-				float oldX = savedPosX.Dequeue();
-				float speedX = (transform.position.x - oldX) / (Time.deltaTime * savedPosCount);
+				float oldX = savedPosX.Peek();
+				float speedX = (transform.position.x - oldX) / (Time.deltaTime * savedPosX.Count);
 				
 				if(!Manu && !Units.sight){
 		 			StartCoroutine(CameraMove(speedX));

@@ -855,12 +855,18 @@ public class Gui : MonoBehaviour
         if (mute)
         {
             Sound.sprite = SoundOn;
-            myAudio.volume = 0;
+            if (myAudio != null)
+            {
+                myAudio.volume = 0;
+            }
         }
         else
         {
             Sound.sprite = SoundOff;
-            myAudio.volume = 0.03f;
+            if (myAudio != null)
+            {
+                myAudio.volume = 0.03f;
+            }
         }
     }
 

@@ -9,7 +9,7 @@ namespace UnityEngine.UI
         protected BestFitOutline()
         { }
 
-        public void ModifyVertices(List<UIVertex> verts)
+        public override void ModifyVertices(List<UIVertex> verts)
         {
             if (!IsActive())
                 return;
