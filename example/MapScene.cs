@@ -10,7 +10,7 @@ public static class MapScene
 {
     public static void Build()
     {
-        GameObject ground = Shown("Ground", null, 150, -45, "ground", typeof(BoxCollider2D), typeof(newS));
+        GameObject ground = Shown("Ground", null, 150, -45, "ground", typeof(BoxCollider2D), typeof(NewStar));
         ground.GetComponent<BoxCollider2D>().size = new Vector2(600, 10);
 
         GameObject camera = Obj("Main Camera", null, 100, 0, typeof(Camera), typeof(FollowCam));
@@ -83,7 +83,7 @@ public static class MapScene
         panel.backGround = Ui("SettingsPanel", canvas, 60, 60, "panel");
 
         // The share button drops the VK and Facebook buttons from behind it.
-        ShearButtons share = Ui("Share", canvas, 1220, 660, "share").AddComponent<ShearButtons>();
+        ShareButtons share = Ui("Share", canvas, 1220, 660, "share").AddComponent<ShareButtons>();
         share.Vk = Ui("Vk", canvas, 1220, 660, "vk");
         share.facebook = Ui("Facebook", canvas, 1220, 660, "facebook");
 

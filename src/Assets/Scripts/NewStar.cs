@@ -16,7 +16,7 @@ public enum SoundType
 
 
 
-public class newS : MonoBehaviour {
+public class NewStar : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-public class ShearButtons : MonoBehaviour {
+public class ShareButtons : MonoBehaviour {
 		
 	public GameObject Vk;
 	public GameObject facebook;
