@@ -169,7 +169,7 @@
                 mouseDelta.Normalize();
                 mouseDelta *= maxMagnitude;
 
-                float angle = Mathf.Atan2(this.mouseDelta.y, -this.mouseDelta.x) * 57.29578f;
+                float angle = Mathf.Atan2(this.mouseDelta.y, -this.mouseDelta.x) * Mathf.Rad2Deg;
                 float currentAngle = -angle + 180;
 
                 if (currentAngle >= 90)

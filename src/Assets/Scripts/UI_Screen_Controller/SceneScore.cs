@@ -20,7 +20,7 @@ public class SceneScore : MonoBehaviour
     IEnumerator MovingScore()
     {
         float deg = 90 * (Score / 10000f);
-        float rad = 0.017453292f * deg;
+        float rad = Mathf.Deg2Rad * deg;
         float cos = Mathf.Cos(rad);
         float scale = minScale + (maxScale - minScale) * (1 - cos);
 
