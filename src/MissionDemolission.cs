@@ -38,7 +38,7 @@ public class MissionDemolission : MonoBehaviour
             Destroy(castle);
         }
         // Instantiate the castle
-        castle = Instantiate(castles[level]) as GameObject;
+        castle = Instantiate(castles[level]);
         castle.transform.position = castlePos;
 
         shotsTaken = 0;

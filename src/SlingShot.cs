@@ -199,7 +199,7 @@ public class SlingShot : MonoBehaviour {
 
 		int interation = (int)(rot.z / anglePerFrame);
 
-		rot2 =(Vector3)(launchPos2 - (Vector2)transform.position);
+		rot2 = launchPos2 - (Vector2)transform.position;
 
 		if (flamethrower && ammoManager.IsThereAnyBullets (SlingShotAmmo.Bullet.Birn)) {
 
@@ -248,11 +248,11 @@ public class SlingShot : MonoBehaviour {
 		model.SetActive (false);
 		Fire.SetActive (false);
 		if (!flamethrower) {
-			projectile = Instantiate (prefabProgectaile, model.transform.position, model.transform.rotation) as GameObject;
+			projectile = Instantiate (prefabProgectaile, model.transform.position, model.transform.rotation);
 			PlaySound (3);
 
 		} else {
-			projectile = Instantiate (fireAmmo, model.transform.position, model.transform.rotation) as GameObject; 
+			projectile = Instantiate (fireAmmo, model.transform.position, model.transform.rotation); 
 			flamethrower = false;
 
 			PlaySound (3);

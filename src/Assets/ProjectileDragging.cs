@@ -174,7 +174,7 @@ public class ProjectileDragging : MonoBehaviour
         if (maghishenFannyMoments <= 0f)
         {
             anim.SetTrigger("boring");
-            maghishenFannyMoments = (float)23;
+            maghishenFannyMoments = 23f;
         }
         else
         {
@@ -200,9 +200,9 @@ public class ProjectileDragging : MonoBehaviour
                     if (fastMove.magnitude >= 10)
                     {
                         Vector3 copy = gameObject.transform.position;
-                        GameObject clone1 = (GameObject)Instantiate(astClone, new Vector3(copy.x, copy.y + 3.5f, copy.z), Quaternion.identity);
-                        GameObject clone2 = (GameObject)Instantiate(astClone, new Vector3(copy.x, copy.y - 3.5f, copy.z), Quaternion.identity);
-                        Instantiate((GameObject)magikPuff, copy, transform.rotation);
+                        GameObject clone1 = Instantiate(astClone, new Vector3(copy.x, copy.y + 3.5f, copy.z), Quaternion.identity);
+                        GameObject clone2 = Instantiate(astClone, new Vector3(copy.x, copy.y - 3.5f, copy.z), Quaternion.identity);
+                        Instantiate(magikPuff, copy, transform.rotation);
                         PlaySound(2);
                         Vector2 changeBy2 = new Vector2(0, 5);
 

@@ -105,7 +105,7 @@ public class ProjectileDragging2 : MonoBehaviour {
 			 }
 		spell = false;
 		launchPos = 
-		 (Vector2)Singleton.instance.CatapultTransform2.transform.position;
+		 Singleton.instance.CatapultTransform2.transform.position;
 		buttons = Gui.Instance;
 		reseter = Resetter.Instance;
 		this.myAudio = GetComponent<AudioSource>();
@@ -217,8 +217,8 @@ public class ProjectileDragging2 : MonoBehaviour {
 						Vector3 pos = this.transform.position;
 						if(force.magnitude >= 10){
 						
-							var ast = (GameObject)Instantiate(astClone, new Vector3(pos.x, pos.y+3.5f, pos.z + 0), Quaternion.identity);
-							var ast2 = (GameObject)Instantiate(astClone, new Vector3(pos.x, pos.y-3.5f, pos.z + 0), Quaternion.identity);
+							var ast = Instantiate(astClone, new Vector3(pos.x, pos.y+3.5f, pos.z), Quaternion.identity);
+							var ast2 = Instantiate(astClone, new Vector3(pos.x, pos.y-3.5f, pos.z), Quaternion.identity);
 							Instantiate (MagicPuff, pos, transform.rotation);
 							PlaySound(2);
 
@@ -545,8 +545,8 @@ public class ProjectileDragging2 : MonoBehaviour {
 		}
 		if(!pooff && spellDely<=0 && Singleton.instance.flyNotFly && mana>0 && superPower && asteroidLounch2){
 
-			var ast = (GameObject)Instantiate(astClone, new Vector3(this.gameObject.transform.position.x, this.gameObject.transform.position.y+3.5f, this.gameObject.transform.position.z + 0), Quaternion.identity);
-			var ast2 = (GameObject)Instantiate(astClone, new Vector3(this.gameObject.transform.position.x, this.gameObject.transform.position.y-3.5f, this.gameObject.transform.position.z + 0), Quaternion.identity);
+			var ast = Instantiate(astClone, new Vector3(this.gameObject.transform.position.x, this.gameObject.transform.position.y+3.5f, this.gameObject.transform.position.z), Quaternion.identity);
+			var ast2 = Instantiate(astClone, new Vector3(this.gameObject.transform.position.x, this.gameObject.transform.position.y-3.5f, this.gameObject.transform.position.z), Quaternion.identity);
 
 
 			Instantiate (MagicPuff, transform.position, transform.rotation);

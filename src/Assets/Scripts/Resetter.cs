@@ -209,8 +209,7 @@ public class Resetter : MonoBehaviour {
 				projectiles[i].GetComponent<NoOneLiveForever>().enabled = true;
 			}
 		}
-		var sp = (GameObject) Instantiate(asteroidPerfab2,astPos2.transform.position, Quaternion.identity);
-		this.shell = sp;
+		this.shell = Instantiate(asteroidPerfab2,astPos2.transform.position, Quaternion.identity);
 		
 		ProjectileDragging2.MyTurn = false;
 		SlingShot2.MyTurn = false;

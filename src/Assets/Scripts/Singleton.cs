@@ -40,8 +40,7 @@ public class Singleton : MonoBehaviour
     {
         if (Input.touchCount > 0)
         {
-            Vector2 touchPosition = Input.GetTouch(0).position;
-            return touchPosition;
+            return Input.GetTouch(0).position;
         }
         return Vector2.zero;
     }
@@ -73,7 +72,7 @@ public class Singleton : MonoBehaviour
         if (score >= 0)
         {
           
-            clone = Instantiate(scoreViev, Camera.main.WorldToScreenPoint(worldPos), Quaternion.identity) as GameObject;
+            clone = Instantiate(scoreViev, Camera.main.WorldToScreenPoint(worldPos), Quaternion.identity);
 
             Text text = clone.GetComponent<Text>();
 

@@ -317,12 +317,12 @@
 
             if (!flamethrower)
             {
-                projectile = Instantiate(prefabProgectaile, model.transform.position, model.transform.rotation) as GameObject;
+                projectile = Instantiate(prefabProgectaile, model.transform.position, model.transform.rotation);
                 PlaySound(3);
             }
             else
             {
-                projectile = Instantiate(fireAmmo, model.transform.position, model.transform.rotation) as GameObject;
+                projectile = Instantiate(fireAmmo, model.transform.position, model.transform.rotation);
                 PlaySound(3);
             }
 

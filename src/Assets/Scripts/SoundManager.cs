@@ -42,8 +42,7 @@ public class SoundManager : MonoBehaviour
             soundsStartTime[index] = Time.time + ClipAs.delayTime;
             int rnd = UnityEngine.Random.Range(0, ClipAs.list.Count);
             MyAudioClip audioC = ClipAs.list[rnd];
-            float volume = audioC.volume;
-            PlayClip(audioC.audioClip, volume);
+            PlayClip(audioC.audioClip, audioC.volume);
         }
     }
 

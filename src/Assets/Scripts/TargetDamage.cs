@@ -107,7 +107,7 @@ public class TargetDamage : MonoBehaviour
         }
         if (!puppet)
         {
-            GameObject clone = (GameObject)Instantiate(doll, gameObject.transform.position, gameObject.transform.rotation);
+            GameObject clone = Instantiate(doll, gameObject.transform.position, gameObject.transform.rotation);
             SoundManager.Instance.PlaySound(SoundType.HumanOhh);
             clone.transform.GetChild(5).GetComponent<TargetDamage>().DecreseHP(-currentHitPoints);
             Vector2 velocity = myRigidbody.velocity;
@@ -302,7 +302,7 @@ public class TargetDamage : MonoBehaviour
             if (!puppet)
             {
                 SoundManager.Instance.PlaySound(SoundType.HumanOhh);
-                GameObject clone = (GameObject)Instantiate(doll, gameObject.transform.position, gameObject.transform.rotation);
+                GameObject clone = Instantiate(doll, gameObject.transform.position, gameObject.transform.rotation);
                 TargetDamage td = clone.transform.GetChild(5).GetComponent<TargetDamage>();
                 td.DecreseHP(-currentHitPoints);
                 Vector2 velocity = myRigidbody.velocity;
@@ -414,7 +414,7 @@ public class TargetDamage : MonoBehaviour
                 if (!changed)
                 {
                     changed = true;
-                    GameObject clone = (GameObject)Instantiate(
+                    GameObject clone = Instantiate(
                                                                 secDoll,
                                                                 transform.position,
                                                                 transform.rotation);
@@ -612,7 +612,7 @@ public class TargetDamage : MonoBehaviour
             {
                 if (gameObject.tag != "royalCrushed")
                 {
-                    GameObject clone = (GameObject)Instantiate(
+                    GameObject clone = Instantiate(
                                             secDoll,
                                             transform.position,
                                             transform.rotation);
@@ -668,7 +668,7 @@ public class TargetDamage : MonoBehaviour
             {
                 if (gameObject.tag != "royalCrushed2")
                 {
-                    GameObject clone = (GameObject)Instantiate(
+                    GameObject clone = Instantiate(
                                             secDoll,
                                             transform.position,
                                             transform.rotation);

@@ -240,7 +240,7 @@ public class Gui : MonoBehaviour
             yield return new WaitForSeconds(0.075f);
             float oldTime = savedTime;
             savedTime = Time.time;
-            float offset = (float)(speed * (savedTime - oldTime));
+            float offset = speed * (savedTime - oldTime);
             float nextPos = rect.offsetMin.x + offset;
             if (offset < 0 ? nextPos < neededMinOffset : nextPos > neededMinOffset)
             {

@@ -44,7 +44,7 @@ public class Blow : MonoBehaviour
 
         for(int i = 0; i < hits.Length; i++) {
             Vector2 pos = hits[i].transform.position - transform.position;
-            float range = Vector2.Distance((Vector2)hits[i].transform.position, (Vector2)transform.position);
+            float range = Vector2.Distance(hits[i].transform.position, transform.position);
             if(range < 1)
             {
                 range = 1;
