@@ -29,7 +29,7 @@ public class ProjectileDragging : MonoBehaviour
     private Vector2 launchPos;
     private float maghishenFannyMoments = 23f;
     private float dely = 0.1f;
-    private bool disko;
+    private bool stretchSoundPlayed;
     private Gui buttons;
     private Resetter reset;
     private SoundManager sound;
@@ -298,7 +298,7 @@ public class ProjectileDragging : MonoBehaviour
 	{
 		OnMouseDown();
 	}
-	void OnPoinnterUp()
+	void OnPointerUp()
 	{
 		OnMouseUp();
 	}
@@ -312,7 +312,7 @@ public class ProjectileDragging : MonoBehaviour
             spring.enabled = false;
             clickedOn = true;
             ProjectileDragging.sight = true;
-            disko = false;
+            stretchSoundPlayed = false;
             FollowCam.S.WhatchingFire = true;
             circle.enabled = false;
         }
@@ -375,11 +375,11 @@ public class ProjectileDragging : MonoBehaviour
         ProjectileDragging.pooff = false;
         maghishenFannyMoments = 3f;
         
-        if (disko == false)
+        if (stretchSoundPlayed == false)
         {
             PlaySound(0);
         }
-        disko = true;
+        stretchSoundPlayed = true;
         if (triggerOn == false)
         {
             anim.SetTrigger("Spell");

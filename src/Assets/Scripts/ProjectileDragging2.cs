@@ -126,7 +126,7 @@ public class ProjectileDragging2 : MonoBehaviour {
 		myAudio.clip = clips[num];
 		myAudio.Play ();
 	}
-	bool disko;
+	bool stretchSoundPlayed;
 	int marckCounter = 0; 
 	// Update is called once per frame
 	void Update () {
@@ -290,7 +290,7 @@ public class ProjectileDragging2 : MonoBehaviour {
 	void OnPointerDown(){
 		OnMouseDown ();
 	}
-	void OnPoinnterUp(){
+	void OnPointerUp(){
 		OnMouseUp ();
 	}
 	void OnMouseDown () {
@@ -307,7 +307,7 @@ public class ProjectileDragging2 : MonoBehaviour {
 			spring.enabled = false;
 			this.clickedOn = true;
 			sight = true;
-			disko = false;
+			stretchSoundPlayed = false;
 			circle.enabled = false;
 		}
 
@@ -375,11 +375,11 @@ public class ProjectileDragging2 : MonoBehaviour {
 		Vector2 stretch = newPosition - catapult.position;
 		aimingMode = true;
 		pooff = false;
-		if(!disko){
+		if(!stretchSoundPlayed){
 			PlaySound (0);
 		}
 
-		disko = true;
+		stretchSoundPlayed = true;
 
 		if(!triggerOn){
 			anim.SetTrigger("Spell");

@@ -194,20 +194,20 @@
 
                 baket.transform.rotation = Quaternion.Euler(new Vector3(transform.eulerAngles.x, 0, currentAngle));
 
-                Vector2 loackupos = (Vector2)transform.position + mouseDelta;
-                if (loackupos.y <= -12.7f)
+                Vector2 projectilePos = (Vector2)transform.position + mouseDelta;
+                if (projectilePos.y <= -12.7f)
                 {
-                    loackupos.y = -12.7f;
+                    projectilePos.y = -12.7f;
                 }
-                if (loackupos.x <= gameObject.transform.position.x + 0.1f)
+                if (projectilePos.x <= gameObject.transform.position.x + 0.1f)
                 {
-                    loackupos.x = gameObject.transform.position.x;
-                    loackupos.y = transform.position.y + maxMagnitude;
+                    projectilePos.x = gameObject.transform.position.x;
+                    projectilePos.y = transform.position.y + maxMagnitude;
                 }
 
                 if (projectile != null)
                 {
-                    projectile.transform.position = loackupos;
+                    projectile.transform.position = projectilePos;
                 }
 
 

@@ -185,8 +185,8 @@ public class TestFollowCam : MonoBehaviour {
 		{
 			StopAllCoroutines();
 			
-			Vector3 touchWPos =  (Vector3)Singleton.TouchZeroPosition();
-			mouseWPos = Camera.main.ScreenToWorldPoint(touchWPos);
+			Vector3 mousePos = Singleton.TouchZeroPosition();
+			mouseWPos = Camera.main.ScreenToWorldPoint(mousePos);
 		}
 		else if(OnTouchUp() || Input.GetMouseButtonUp(0)){
 			mouseWPos = Vector2.zero;
@@ -204,8 +204,8 @@ public class TestFollowCam : MonoBehaviour {
 		}
 		else if(OnTouch() || Input.GetMouseButton(0)){
 			if(mouseWPos != Vector2.zero){
-				Vector2 ee = Singleton.TouchZeroPosition();
-				Vector2 newpos = Camera.main.ScreenToWorldPoint(ee);
+				Vector2 mousePos = Singleton.TouchZeroPosition();
+				Vector2 newpos = Camera.main.ScreenToWorldPoint(mousePos);
 				
 				if(!Manu && back != null){
 					back.SetPosition(this.transform.position);

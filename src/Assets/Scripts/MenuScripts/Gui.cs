@@ -478,8 +478,8 @@ public class Gui : MonoBehaviour
 
         if (SceneManager.GetActiveScene().buildIndex + 1 < 26)
         {
-            Vector3 mouseposition = new Vector3(Screen.width - Screen.width / 10, Screen.height / 10);
-            Vector3 v3w = Camera.main.ScreenToWorldPoint(mouseposition);
+            Vector3 screenPosition = new Vector3(Screen.width - Screen.width / 10, Screen.height / 10);
+            Vector3 v3w = Camera.main.ScreenToWorldPoint(screenPosition);
             LoadImg.transform.position = new Vector3(v3w.x, v3w.y, 10);
             LoadImg.SetActive(true);
 
@@ -487,8 +487,8 @@ public class Gui : MonoBehaviour
         }
         else
         {
-            Vector3 mouseposition = new Vector3(Screen.width - Screen.width / 10, Screen.height / 10);
-            Vector3 v3w = Camera.main.ScreenToWorldPoint(mouseposition);
+            Vector3 screenPosition = new Vector3(Screen.width - Screen.width / 10, Screen.height / 10);
+            Vector3 v3w = Camera.main.ScreenToWorldPoint(screenPosition);
             LoadImg.transform.position = new Vector3(v3w.x, v3w.y, 10);
             LoadImg.SetActive(true);
             SceneManager.LoadScene(21);
@@ -500,8 +500,8 @@ public class Gui : MonoBehaviour
 
         if (SaveRecords.GetCastelOwner(SceneManager.GetActiveScene().buildIndex) != 0)
         {
-            Vector3 mouseposition = new Vector3(Screen.width - Screen.width / 10, Screen.height / 10);
-            Vector3 v3w = Camera.main.ScreenToWorldPoint(mouseposition);
+            Vector3 screenPosition = new Vector3(Screen.width - Screen.width / 10, Screen.height / 10);
+            Vector3 v3w = Camera.main.ScreenToWorldPoint(screenPosition);
             Instantiate(LoadImg, new Vector3(v3w.x, v3w.y, 10), Quaternion.identity);
             LoadImg.transform.position = new Vector3(v3w.x, v3w.y, 10);
             LoadImg.SetActive(true);
@@ -513,8 +513,8 @@ public class Gui : MonoBehaviour
     {
         if (SceneManager.GetActiveScene().buildIndex > 0 && SceneManager.GetActiveScene().buildIndex <= 20)
         {
-            Vector3 mouseposition = new Vector3(Screen.width - Screen.width / 10, Screen.height / 10);
-            Vector3 v3w = Camera.main.ScreenToWorldPoint(mouseposition);
+            Vector3 screenPosition = new Vector3(Screen.width - Screen.width / 10, Screen.height / 10);
+            Vector3 v3w = Camera.main.ScreenToWorldPoint(screenPosition);
             Instantiate(LoadImg, new Vector3(v3w.x, v3w.y, 10), Quaternion.identity);
             LoadImg.transform.position = new Vector3(v3w.x, v3w.y, 10);
             LoadImg.SetActive(true);
@@ -523,8 +523,8 @@ public class Gui : MonoBehaviour
         }
         else
         {
-            Vector3 mouseposition = new Vector3(Screen.width - Screen.width / 10, Screen.height / 10);
-            Vector3 v3w = Camera.main.ScreenToWorldPoint(mouseposition);
+            Vector3 screenPosition = new Vector3(Screen.width - Screen.width / 10, Screen.height / 10);
+            Vector3 v3w = Camera.main.ScreenToWorldPoint(screenPosition);
             Instantiate(LoadImg, new Vector3(v3w.x, v3w.y, 10), Quaternion.identity);
             LoadImg.transform.position = new Vector3(v3w.x, v3w.y, 10);
             LoadImg.SetActive(true);
@@ -591,22 +591,22 @@ public class Gui : MonoBehaviour
 
     void endGamePreparation()
     {
-        GameObject[] up = GameObject.FindGameObjectsWithTag("Bot");
+        GameObject[] bots = GameObject.FindGameObjectsWithTag("Bot");
         GameObject[] crBs = GameObject.FindGameObjectsWithTag("crushed");
         GameObject[] crFGs = GameObject.FindGameObjectsWithTag("crushedForGood");
-        for (int i = 0; i < up.Length; i++)
+        for (int i = 0; i < bots.Length; i++)
         {
-            if (up[i].layer == 8)
+            if (bots[i].layer == 8)
             {
                 totalScore += 5000;
             }
-            if (up[i].layer == 9)
+            if (bots[i].layer == 9)
             {
                 totalScore2 += 5000;
             }
-            if (i == up.Length - 1)
+            if (i == bots.Length - 1)
             {
-                StartCoroutine(ShowResScore(up));
+                StartCoroutine(ShowResScore(bots));
             }
         }
         for (int i = 0; i < crBs.Length; i++)
