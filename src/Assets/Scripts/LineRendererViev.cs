@@ -54,13 +54,13 @@ public class LineRendererViev : MonoBehaviour {
 
     private void LineRendererUpdate()
     {
-        Vector2 tmp = transform.position - catapultLineFront.transform.position;
-        leftCatapultToProjectile.direction = tmp;
-        Vector3 catapultToProjectile = leftCatapultToProjectile.GetPoint(tmp.magnitude + width / 2);
+        Vector2 catapultToProjectile = transform.position - catapultLineFront.transform.position;
+        leftCatapultToProjectile.direction = catapultToProjectile;
+        Vector3 holdPoint = leftCatapultToProjectile.GetPoint(catapultToProjectile.magnitude + width / 2);
 
-        catapultToProjectile.z = 0f;
-        catapultLineFront.SetPosition(1, catapultToProjectile);
-        catapultLineBack.SetPosition(1, catapultToProjectile);
+        holdPoint.z = 0f;
+        catapultLineFront.SetPosition(1, holdPoint);
+        catapultLineBack.SetPosition(1, holdPoint);
     }
 
 }
